@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class SendEventByTap : MonoBehaviour
+{
+	public PlayMakerFSM Fsm;
+	public string Event;
+
+	private void OnEnable()
+	{
+		EasyTouch.On_SimpleTap += EasyTouchOnOnSimpleTap;
+	}
+
+	private void OnDisable()
+	{
+		EasyTouch.On_SimpleTap -= EasyTouchOnOnSimpleTap;
+	}
+
+	private void OnDestroy()
+	{
+		EasyTouch.On_SimpleTap -= EasyTouchOnOnSimpleTap;
+	}
+
+	/// <summary>
+	/// Any simple tap anywhere sends Event to Fsm while this component is enabled.
+	/// </summary>
+	private void EasyTouchOnOnSimpleTap(Gesture gesture)
+	{
+		Fsm.SendEvent(Event);
+	}
+}
