@@ -54,16 +54,19 @@ public class ColorStyle : Singleton<ColorStyle>
         var oldFgColor = FgColor;
         var start = Time.time;
         var t  = 0f;
-        // t can pass 1 on the last frame and the loop then ends, so the final colour reached may
-        // be just short of the target.
-        while (t <= 1)
+        // t is held at 1 on the last pass, so the fade ends exactly on the new colours.
+        while (true)
         {
             BgColor = HSBColor.Lerp(oldBgColor, newBgColor, t);
             FgColor = HSBColor.Lerp(oldFgColor, newFgColor, t);
             FgMaterial.color = FgColor;
             NinjaMaterial.color = FgColor;
+            if (t >= 1)
+            {
+                yield break;
+            }
             yield return null;
-            t = (Time.time - start) / duration;
+            t = Mathf.Min(1f, (Time.time - start) / duration);
         }
     }
 }

@@ -202,8 +202,12 @@ public class DeadCharacter : GamePlayElement
         }
     }
 
+    /// <summary>
+    /// GameManager keeps one prewarmed ragdoll, so it is hidden after DestroyDelay, not destroyed.
+    /// </summary>
     public void DestroyAnimation()
     {
+        Invoke("Hide", DestroyDelay);
     }
 
     public Vector3 GetPosition()

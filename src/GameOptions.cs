@@ -132,7 +132,7 @@ public class GameOptions : MonoBehaviour
 
 	private static int GetPrefInt(Option option)
 	{
-		// A missing key reads as 0, so mute and vibration default to off and volume defaults to 0.
+		// A missing key reads as 0, so mute and vibration default to off.
 		return PlayerPrefs.GetInt(option.ToString());
 	}
 
@@ -144,7 +144,8 @@ public class GameOptions : MonoBehaviour
 
 	private static float GetPrefFloat(Option option)
 	{
-		return PlayerPrefs.GetFloat(option.ToString());
+		// A missing volume reads as 1, full volume.
+		return PlayerPrefs.GetFloat(option.ToString(), 1f);
 	}
 
 	private static string GetPrefString(Option option)

@@ -7,11 +7,15 @@ public class GlobalVolumeController : MonoBehaviour
 	private void Start()
 	{
 		Volume = GameOptions.GlobalVolume;
+		GameOptions.On_GlobalVolumeChange += On_GlobalVolumeChange;
+		GameOptions.On_GlobalMuteChange += On_GlobalMuteChange;
 		DontDestroyOnLoad(this);
 	}
 
 	private void OnDestroy()
 	{
+		GameOptions.On_GlobalVolumeChange -= On_GlobalVolumeChange;
+		GameOptions.On_GlobalMuteChange -= On_GlobalMuteChange;
 	}
 
 	/// <summary>
@@ -29,15 +33,23 @@ public class GlobalVolumeController : MonoBehaviour
 	{
 		Volume = volume;
 	}
+
+	private void On_GlobalMuteChange(bool mute)
+	{
+		Volume = GameOptions.GlobalVolume;
+	}
 	#endregion
 
 	#region Methods
 
+	/// <summary>
+	/// Muting silences the listener whatever the volume.
+	/// </summary>
 	private float Volume
 	{
 		set
 		{
-			AudioListener.volume = value;
+			AudioListener.volume = GameOptions.GlobalMute ? 0 : value;
 		}
 	}
 	#endregion
