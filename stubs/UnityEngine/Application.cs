@@ -111,7 +111,10 @@ namespace UnityEngine
         public static void DeleteAll()
         {
             Values.Clear();
-            File.Delete(FilePath);
+            if (File.Exists(FilePath))
+            {
+                File.Delete(FilePath);
+            }
         }
     }
 }

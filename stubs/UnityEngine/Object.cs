@@ -139,7 +139,7 @@ namespace UnityEngine
                 {
                     field.SetValue(component, string.Empty);
                 }
-                else if (field.FieldType.IsClass && field.FieldType.IsSerializable && !typeof(Delegate).IsAssignableFrom(field.FieldType)
+                else if (field.FieldType.IsClass && field.FieldType.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(field.FieldType)
                          && field.FieldType.GetConstructor(Type.EmptyTypes) != null)
                 {
                     field.SetValue(component, Activator.CreateInstance(field.FieldType));
