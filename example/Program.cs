@@ -95,7 +95,7 @@ public static class Program
         }
 
         float a, b = 0;
-        if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out a)
+        if (words.Length != (words[0] == "drag" ? 3 : 2) || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out a)
             || (words.Length > 2 && !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b)))
         {
             return false;
@@ -131,7 +131,7 @@ public static class Program
                 _heldAt = new Vector3(a, b);
                 EasyTouch.Move(_heldAt.Value);
                 Engine.Run(0.05f);
-                return words.Length == 3;
+                return true;
         }
 
         return false;

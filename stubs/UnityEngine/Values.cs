@@ -39,11 +39,6 @@ namespace UnityEngine
         {
             return new Vector2(v.x, v.y);
         }
-
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
-        }
     }
 
     public struct Vector3
@@ -102,11 +97,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public static Vector3 operator *(float d, Vector3 a)
-        {
-            return a * d;
         }
 
         public static Vector3 operator /(Vector3 a, float d)
@@ -269,11 +259,6 @@ namespace UnityEngine
         public static Color black
         {
             get { return new Color(0, 0, 0); }
-        }
-
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
         }
     }
 
