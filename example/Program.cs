@@ -17,7 +17,7 @@ public static class Program
 
     public static void Main(string[] args)
     {
-        Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "runner-game");
+        Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "runner-game");
         Application.logMessageReceived += (message, stackTrace, type) =>
             Console.WriteLine((type == LogType.Error ? "  error: " : "  ") + message);
 
