@@ -75,8 +75,7 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Engine.Objects.Where(o => o.activeInHierarchy)
-                .SelectMany(o => o.Components).OfType<T>().Where(c => c).ToArray();
+            return Engine.ActiveComponents().OfType<T>().Where(c => c).ToArray();
         }
     }
 
