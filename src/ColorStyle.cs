@@ -41,6 +41,8 @@ public class ColorStyle : Singleton<ColorStyle>
         }
         else
         {
+            // A fade in progress would overwrite the instant colours.
+            StopAllCoroutines();
             BgColor = newBgColor;
             FgColor = newFgColor;
             FgMaterial.color = FgColor;

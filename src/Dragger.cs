@@ -45,9 +45,8 @@ public class Dragger : MonoBehaviour {
 			}
 
 		void OnTouchUp(Gesture gesture){
-				if(gesture.pickObject == null)return;
-				// Only a release over the body being dragged ends the drag.
-				if(gesture.pickObject.GetComponent<Rigidbody>() != Dragged)return;
+				// A release over nothing, or over the body being dragged, ends the drag.
+				if(gesture.pickObject != null && gesture.pickObject.GetComponent<Rigidbody>() != Dragged)return;
 
 				Dragged = null;
 			}

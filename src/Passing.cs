@@ -50,6 +50,9 @@ public class Passing : MonoBehaviour {
 
 		foreach (var jump in _jumps)
 		{
+			// A trigger destroyed by an earlier physics step of this frame is skipped.
+			if (jump == null)
+				continue;
 			// This fires when the character is within one physics step of the trigger. Destroying
 			// the trigger makes each one fire only once.
 			if (TooClose(character.GetNotInterpolatedPosition().x, jump.position.x, character.Veclocity.x, Time.fixedDeltaTime))
@@ -106,11 +109,15 @@ public class Passing : MonoBehaviour {
 		var timeStep = Time.fixedDeltaTime * dt;
 		
 		
+		var count = points.Length;
 		for (int i=0; i<points.Length; i++) {
 
-			// Simulation stops 5000 units to the right of the start point.
-			if (TooClose(p.x, startPoint.x + 5000f, v.x, timeStep))
+			// Simulation stops 5000 units to the right of the start point; only the samples
+			// filled so far are drawn.
+			if (TooClose(p.x, startPoint.x + 5000f, v.x, timeStep)) {
+				count = i;
 				break;
+			}
 			
 			foreach(var jump in _jumps)
 			{
@@ -141,8 +148,8 @@ public class Passing : MonoBehaviour {
                 v += Physics.gravity * timeStep;
 		}
 		
-		_lineRenderer.SetVertexCount(points.Length);
-		for (int i = 0; i < points.Length; i++) {
+		_lineRenderer.SetVertexCount(count);
+		for (int i = 0; i < count; i++) {
 			var p1 = points[i];
 			_lineRenderer.SetPosition(i, p1);
 		}

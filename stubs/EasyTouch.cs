@@ -62,6 +62,15 @@ public static class EasyTouch
         Raise(_moved ? On_DragEnd : On_SimpleTap, gesture);
     }
 
+    /// <summary>
+    /// Ends the touch over another object, or over nothing.
+    /// </summary>
+    public static void Release(Vector3 point, GameObject pick)
+    {
+        _pick = pick;
+        Release(point);
+    }
+
     private static Gesture Gesture(Vector3 point)
     {
         var gesture = new Gesture { pickObject = _pick, Position = point, deltaTime = Time.time - _lastTime };

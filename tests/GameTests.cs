@@ -349,6 +349,11 @@ public class GameTests : IDisposable
 
         EasyTouch.Release(new Vector3(2, 3));
         Assert.Null(dragger.GetComponent<SpringJoint>().connectedBody);
+
+        EasyTouch.Press(crate.gameObject, crate.transform.position);
+        EasyTouch.Move(new Vector3(4, 1));
+        EasyTouch.Release(new Vector3(4, 1), null);
+        Assert.Null(dragger.GetComponent<SpringJoint>().connectedBody);
     }
 
     [Fact]
