@@ -110,7 +110,7 @@ public static class Program
                 options.GlobalVolumeWrapper = a;
                 return true;
             case "swipe":
-                var page = carousel.CurrectPage.GameObject;
+                var page = carousel.CurrentPage.GameObject;
                 EasyTouch.Press(page, Vector3.zero);
                 for (var i = 1; i <= 4; i++)
                 {

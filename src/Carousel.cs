@@ -27,7 +27,7 @@ public class Carousel : MonoBehaviour
     private Vector3 _position;
     private Vector3 _touchPos;
 
-    public Page CurrectPage
+    public Page CurrentPage
     {
         get
         {
@@ -130,7 +130,7 @@ public class Carousel : MonoBehaviour
             return;
         }
 
-        if (CurrectPage == null)
+        if (CurrentPage == null)
         {
             return;
         }
@@ -166,7 +166,7 @@ public class Carousel : MonoBehaviour
             return;
         }
 
-        if (CurrectPage == null)
+        if (CurrentPage == null)
         {
             return;
         }
@@ -216,7 +216,7 @@ public class Carousel : MonoBehaviour
             return;
         }
 
-        if (CurrectPage == null)
+        if (CurrentPage == null)
         {
             return;
         }
@@ -261,7 +261,7 @@ public class Carousel : MonoBehaviour
             return;
         }
 
-        if (CurrectPage == null)
+        if (CurrentPage == null)
         {
             return;
         }
@@ -269,7 +269,7 @@ public class Carousel : MonoBehaviour
         // Moves toward the current page's offset by a fraction of the remaining distance each
         // frame, an exponential ease; with Speed 8 at 60 fps about 13% of the gap is closed per
         // frame.
-        var velocity = -CurrectPage.GameObject.transform.localPosition;
+        var velocity = -CurrentPage.GameObject.transform.localPosition;
         Position += velocity * Speed * Time.deltaTime;
     }
 

@@ -10,7 +10,7 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class Character : GamePlayElement
 {
-    private static Character _currectCharacter;
+    private static Character _currentCharacter;
     public Animator Animator;
     public List<float> SpeedGrades;
     public List<float> JumpGrades;
@@ -81,14 +81,14 @@ public class Character : GamePlayElement
         }
     }
 
-    public Vector3 Veclocity { get { return _velocity; } }
+    public Vector3 Velocity { get { return _velocity; } }
 
     public Vector2 ColliderSize
     {
         get { return GetComponent<Collider2D>() is BoxCollider2D ? ((BoxCollider2D)GetComponent<Collider2D>()).size : Vector2.zero; }
     }
 
-    public Vector2 GetColliderCenter
+    public Vector2 ColliderCenter
     {
         get { return GetComponent<Collider2D>() is BoxCollider2D ? ((BoxCollider2D)GetComponent<Collider2D>()).offset : Vector2.zero; }
     }
@@ -114,19 +114,19 @@ public class Character : GamePlayElement
     {
         get
         {
-            if (_currectCharacter)
+            if (_currentCharacter)
             {
-                return _currectCharacter;
+                return _currentCharacter;
             }
 
-            _currectCharacter = FindObjectOfType<Character>();
-            return _currectCharacter;
+            _currentCharacter = FindObjectOfType<Character>();
+            return _currentCharacter;
         }
     }
 
     private void Start()
     {
-        _currectCharacter = this;
+        _currentCharacter = this;
         _jumpCooldown = new Cooldown(JumpTime, 1f);
         _jumpFlagCooldown = new Cooldown(JumpFlagTime, 1f);
 
@@ -375,12 +375,12 @@ public class Character : GamePlayElement
         deadCharacter.InitPositionsAndRotations(null, _positions[1], _rotations[1]);
     }
 
-    public void InitDeadCharacterVelocites(DeadCharacter deadCharacter)
+    public void InitDeadCharacterVelocities(DeadCharacter deadCharacter)
     {
         deadCharacter.InitVelocities(_velocities[1]);
     } 
 
-    #region FOOSTSTEPS
+    #region FOOTSTEPS
 
     public void FootStep()
     {

@@ -160,7 +160,7 @@ public class DeadCharacter : GamePlayElement
         }
     }
 
-    public void InitPositionsAndRotations(Collision2D collision, Vector3[] postions, Quaternion[] angles)
+    public void InitPositionsAndRotations(Collision2D collision, Vector3[] positions, Quaternion[] angles)
     {
         gameObject.SetActive(true);
         PlayImpact(collision);
@@ -170,7 +170,7 @@ public class DeadCharacter : GamePlayElement
         {
             var part = Parts[i];
 
-            part.position = postions[i];
+            part.position = positions[i];
             var angle = angles[i].eulerAngles;
             // A large y rotation means the source part is mirrored, so its z angle is negated to
             // keep the 2D pose.

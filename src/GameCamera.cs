@@ -40,7 +40,7 @@ public class GameCamera : MonoBehaviour
         UpdatePosition();
     }
 
-    public void Zooom()
+    public void Zoom()
     {
         _state = GameCameraState.Zoom;
         _tween = LeanTween.value(gameObject, value => {

@@ -87,10 +87,10 @@ public class GameManager : Singleton<GameManager>
 
         var character = Character.Instance;
         character.InitDeadCharacterPositionsAndRotations(DeadCharacter);
-        character.InitDeadCharacterVelocites(DeadCharacter);
+        character.InitDeadCharacterVelocities(DeadCharacter);
         DeadCharacter.Show();
         character.State = Character.StateOption.Hide;
-        GameCamera.Zooom();
+        GameCamera.Zoom();
 
         var levelManager = Singleton<LevelManager>.Instance;
         NewBest = Score > levelManager.Score.Record;

@@ -55,7 +55,7 @@ public class Passing : MonoBehaviour {
 				continue;
 			// This fires when the character is within one physics step of the trigger. Destroying
 			// the trigger makes each one fire only once.
-			if (TooClose(character.GetNotInterpolatedPosition().x, jump.position.x, character.Veclocity.x, Time.fixedDeltaTime))
+			if (TooClose(character.GetNotInterpolatedPosition().x, jump.position.x, character.Velocity.x, Time.fixedDeltaTime))
 			{
 				character.Jump();
 				DestroyImmediate(jump.gameObject);
@@ -78,7 +78,7 @@ public class Passing : MonoBehaviour {
 	{
 		UpdateTriggers ();
 
-		Vector3 centre = MathHelpers.ToVector3(Character.Instance.GetColliderCenter,0);
+		Vector3 centre = MathHelpers.ToVector3(Character.Instance.ColliderCenter,0);
 		Vector3 size = MathHelpers.ToVector3 (Character.Instance.ColliderSize);
 		var character = Character.Instance;
 

@@ -12,14 +12,14 @@ public class SoomlaInitializator : MonoBehaviour
 	/// The static flag means only the first instance initializes across scene loads. Later
 	/// instances do nothing.
 	/// </summary>
-	private static bool _alredyInitialized;
+	private static bool _alreadyInitialized;
 
 	private void Start()
 	{
-		if (_alredyInitialized)
+		if (_alreadyInitialized)
 			return;
 
-		_alredyInitialized = true;
+		_alreadyInitialized = true;
 		InitSoomla ();
 	}
 

@@ -9,7 +9,7 @@ public class StoreManager : Singleton<StoreManager>
 	/// </summary>
 	public const string MuffinCurrencyItemId = "currency_muffin";
 	public const string NoAdsLifetimeProductId = "no_ads";
-	public const string NoAdsLifetimeMarkertId = "com.fennomex.jumper.removeads";
+	public const string NoAdsLifetimeMarketId = "com.fennomex.jumper.removeads";
 
 
 	private IStoreAssets _storeAssets;
@@ -93,7 +93,7 @@ public class StoreManager : Singleton<StoreManager>
 			"No Ads",                								// name
 			"No More Ads!",   		  							// description
 			NoAdsLifetimeProductId,										// item id
-			new PurchaseWithMarket(NoAdsLifetimeMarkertId, 0.99)				// the way this virtual good is purchased
+			new PurchaseWithMarket(NoAdsLifetimeMarketId, 0.99)				// the way this virtual good is purchased
 			);
 
 		/** Virtual Categories **/

@@ -28,7 +28,7 @@ public class GameTests : IDisposable
         Time.timeScale = 1;
         Engine.Clear();
         PlayerPrefs.DeleteAll();
-        typeof(SoomlaInitializator).GetField("_alredyInitialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+        typeof(SoomlaInitializator).GetField("_alreadyInitialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
         Application.logMessageReceived += OnLog;
     }
 
