@@ -141,8 +141,7 @@ public class Carousel : MonoBehaviour
         // Touch movement is divided by the carousel's world scale so the drag is in local units;
         // e.g. a scale of 2 halves a 4-unit finger move to 2.
         var delta = p - _startTouchPos;
-        var sc = transform.lossyScale;
-        delta.Scale(sc.Inverted());
+        delta.Scale(transform.lossyScale.Inverted());
         delta.z = 0;
         delta.y = 0;
 
@@ -172,11 +171,10 @@ public class Carousel : MonoBehaviour
         }
 
         var p = gesture.GetTouchToWordlPoint(0, false);
-        var pos = _touchPos;
 
         // Release velocity comes from the last drag sample and this frame's touch, divided by
         // deltaTime; a deltaTime of zero gives an infinite or NaN result.
-        var delta = (p - pos) / gesture.deltaTime;
+        var delta = (p - _touchPos) / gesture.deltaTime;
         delta.Scale(transform.lossyScale.Inverted());
         delta.y = 0;
 
@@ -231,7 +229,7 @@ public class Carousel : MonoBehaviour
     {
         // Walks up from the picked object to the root and succeeds if this carousel is one of its
         // ancestors or the object itself.
-        for (Transform p = pickObject.transform; p != null; p = p.transform.parent)
+        for (Transform p = pickObject.transform; p != null; p = p.parent)
         {
             if (p.gameObject == gameObject)
             {

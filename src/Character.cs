@@ -226,12 +226,6 @@ public class Character : GamePlayElement
             return;
         }
 
-        if (State != StateOption.Run)
-        {
-            return;
-        }
-
-
         _jumpFlagCooldown.Reset();
         _jumpFlagCooldown.Cast();
     }

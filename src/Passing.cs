@@ -96,9 +96,7 @@ public class Passing : MonoBehaviour {
 
 		var p = startPoint;
 		p.z = transform.position.z;
-        float speed = character.Speed;
-
-        var v = (Vector3.right * speed);
+        var v = Vector3.right * character.Speed;
 
 		var usedTriggers = new List<Transform> ();
 
@@ -128,7 +126,7 @@ public class Passing : MonoBehaviour {
 					{
 						// A jump is modeled as an instant addition of JumpForce to the vertical
 						// speed.
-						v += Vector3.up * (character.JumpForce);
+						v += Vector3.up * character.JumpForce;
 						usedTriggers.Add(jump);
 					}
 				}
@@ -150,8 +148,7 @@ public class Passing : MonoBehaviour {
 		
 		_lineRenderer.SetVertexCount(count);
 		for (int i = 0; i < count; i++) {
-			var p1 = points[i];
-			_lineRenderer.SetPosition(i, p1);
+			_lineRenderer.SetPosition(i, points[i]);
 		}
 	}
 
