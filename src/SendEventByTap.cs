@@ -7,23 +7,23 @@ public class SendEventByTap : MonoBehaviour
 
 	private void OnEnable()
 	{
-		EasyTouch.On_SimpleTap += EasyTouchOnOnSimpleTap;
+		EasyTouch.On_SimpleTap += OnSimpleTap;
 	}
 
 	private void OnDisable()
 	{
-		EasyTouch.On_SimpleTap -= EasyTouchOnOnSimpleTap;
+		EasyTouch.On_SimpleTap -= OnSimpleTap;
 	}
 
 	private void OnDestroy()
 	{
-		EasyTouch.On_SimpleTap -= EasyTouchOnOnSimpleTap;
+		EasyTouch.On_SimpleTap -= OnSimpleTap;
 	}
 
 	/// <summary>
 	/// Any simple tap anywhere sends Event to Fsm while this component is enabled.
 	/// </summary>
-	private void EasyTouchOnOnSimpleTap(Gesture gesture)
+	private void OnSimpleTap(Gesture gesture)
 	{
 		Fsm.SendEvent(Event);
 	}
