@@ -33,16 +33,15 @@ public class ColorStyle : Singleton<ColorStyle>
         var newFgColor = new HSBColor(h + UnityEngine.Random.Range(0f, 0.5f), UnityEngine.Random.Range(0.1f, 0.2f), UnityEngine.Random.Range(0.20f, 0.3f));
         var newBgColor = new HSBColor(h, UnityEngine.Random.Range(0.1f, 0.2f), UnityEngine.Random.Range(0.95f, 1f));
         
+        // Stops any fade in progress so two fades never write the colours at once, and none
+        // overwrites instant colours.
+        StopAllCoroutines();
         if (!instant)
         {
-            // Stops any fade in progress so two fades never write the colours at once.
-            StopAllCoroutines();
             StartCoroutine(DoColor(newBgColor, newFgColor, 3));
         }
         else
         {
-            // A fade in progress would overwrite the instant colours.
-            StopAllCoroutines();
             BgColor = newBgColor;
             FgColor = newFgColor;
             FgMaterial.color = FgColor;
